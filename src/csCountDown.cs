@@ -1,0 +1,59 @@
+using UnityEngine;
+using System;
+
+public class csCountDown : MonoBehaviour
+{
+public const long TicksPerDay = 864000000000;
+public const long TicksPerHour = 36000000000;
+public const long TicksPerMinute = 600000000;
+public const long TicksPerSecond = 10000000;
+public const long TicksPerMillSec = 10000;
+
+private string countDown = string.Empty;
+
+    // Use this for initialization
+    void Start()
+    {
+		
+	}
+	
+    // Update is called once per frame
+    void Update()
+    {
+		// The target date is built with DateTime's local-time kind and rebuilt from its own tick
+		// count, which gives the same value.
+		DateTime dt2 = new DateTime(2013,1,1);
+		long longtemp = (long) dt2.Ticks;
+		dt2 = new DateTime(longtemp);
+		
+		DateTime dt1 = DateTime.Now;
+		
+		// Positive before the target date and negative afterwards. After the date every field
+		// shows a negative number, because the integer division truncates before Floor.
+		long timeGone = dt2.Ticks - dt1.Ticks;
+	     
+		// Each step takes whole units and keeps the remainder, e.g. 1 day 2 h 3 min 4 s splits
+		// into 1, 2, 3, 4.
+		long numOfDays   = (long)Math.Floor((double)(timeGone / TicksPerDay));   timeGone -= numOfDays   * TicksPerDay;
+		long numOfHours  = (long)Math.Floor((double)(timeGone / TicksPerHour));  timeGone -= numOfHours  * TicksPerHour;
+		long numOfMins   = (long)Math.Floor((double)(timeGone / TicksPerMinute)); timeGone -= numOfMins   * TicksPerMinute;
+		long numOfSecs   = (long)Math.Floor((double)(timeGone / TicksPerSecond)); timeGone -= numOfSecs   * TicksPerSecond;
+		
+        // The hours value is shown reduced by one, so the hours can read -1 when fewer than 60
+        // minutes remain past the whole days.
+        countDown = string.Format("{0} Days, {1} Hours, {2} Minutes, {3} Seconds " + "til launch.", numOfDays, numOfHours - 1, numOfMins, numOfSecs);
+        
+    }
+
+    void OnGUI()
+    {
+        // This changes the shared skin's Label style, so every GUI label drawn after this is
+        // centred as well.
+        GUIStyle style = GUI.skin.GetStyle("Label");
+        style.alignment = TextAnchor.MiddleCenter;
+        // Draws a 200x100 box centred on the screen.
+        GUI.Label(new Rect((Screen.width/2) - 100,(Screen.height/2) - 50,200,100), countDown,style);
+     
+    }
+
+}
