@@ -60,7 +60,7 @@ public class CoinDropper : MonoBehaviour
         // can expire behind a dialog.
         if (_coinDropTimeOut > 0.0f) _coinDropTimeOut -= (UnityEngine.Time.deltaTime * 1.0f / UnityEngine.Time.timeScale);
 
-        if (gameController.gameState != GameController.GameState.Game) return;
+        if (gameController.gameState != GameController.GameState.MainScreen) return;
         if (QuitGameDialogController.IsInQuitDialog()) return;
         if (TutorialController.IsInTutorial(true)) return;
         if (RatingViewController.IsRatingPopUp()) return;

@@ -1,5 +1,15 @@
 using UnityEngine;
 
+public enum KillerMode
+{
+    CollectCoin,
+    KillCoin,
+    KillCoinL,
+    KillCoinR,
+    StartSlotMachineL,
+    StartSlotMachineR
+}
+
 [System.Serializable]
 public class KillerProfile
 {

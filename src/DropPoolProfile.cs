@@ -87,3 +87,25 @@ public class DropPoolProfile : MonoBehaviour
 	}
 
 }
+
+public enum DropType
+{
+	HexagonCoin1,
+	PolygonCoin1,
+	Coin2,
+	Coin3,
+	CoinGiant,
+	Extend,
+	Giant,
+	Shower,
+	Speed,
+	Wall,
+	XP15,
+	XP30,
+	XP50,
+	Box,
+	Odie,
+	Arlene,
+	Orson,
+	Egg
+}

@@ -236,6 +236,7 @@ public class GameController : MonoBehaviour {
     // ----------------msg---------------------
 
     private void Awake(){
+        PlayerData.InitSaves();
         // The instance is set before any listener is added, because static handlers reach the game
         // through SharedInstance.
         _SharedInstance = this;

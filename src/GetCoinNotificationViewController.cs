@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Plays coin pop-ups one after another from a pool of slots, spaced at least
-/// eachNotificationDelayTime seconds apart and only while the game is in the Playing state.
+/// eachNotificationDelayTime seconds apart and only while the game is on the main screen.
 /// </summary>
 public class GetCoinNotificationViewController : MonoBehaviour {
 	public List<GetCoinInfo> getCoinList;
@@ -25,7 +25,7 @@ public class GetCoinNotificationViewController : MonoBehaviour {
 	}
 
 	void Update () {
-		if(GameController.SharedInstance.gameState != GameController.GameState.Playing){
+		if(GameController.SharedInstance.gameState != GameController.GameState.MainScreen){
 			return;
 		}
 		

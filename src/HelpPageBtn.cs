@@ -22,3 +22,7 @@ public class HelpPageBtn : MonoBehaviour {
 		_canClick = false;
 	}
 }
+
+public enum HelpPageBtnType {
+	close
+}

@@ -22,3 +22,8 @@ public class NoticePopUpBtn : MonoBehaviour
         noticePopUpController.clicked(noticePopUpButtonType);
     }
 }
+
+public enum NoticePopUpButtonType
+{
+    OK
+}

@@ -19,3 +19,8 @@ public class OfflineRegenBtn : MonoBehaviour
         offlineRegenViewController.clicked(offlineRegenBtnType);
     }
 }
+
+public enum OfflineRegenBtnType
+{
+    OK
+}

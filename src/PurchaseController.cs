@@ -162,7 +162,7 @@ public class PurchaseController : MonoBehaviour, IMunerisCallback, IProductMessa
 	}
 #region Muneris
 	public void OnProductPurchaseComplete(ProductPackage productPackage) {
-		
+        this.onPurchaseSucceeded(productPackage.PackageId);
 	}
 	public void OnProductPurchaseFail(ProductPackage productPackage, VirtualStoreException e) {
         this.onPurchaseFailed(productPackage.PackageId);

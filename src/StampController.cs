@@ -131,7 +131,7 @@ public class StampController : MonoBehaviour
 	{
 		if(killerMode == KillerMode.CollectCoin)
 		{
-			if( cC.coinType == CoinController.CoinType.Coin || 
+			if( cC.coinType == CoinController.CoinType.Coin_1 || 
 				cC.coinType == CoinController.CoinType.Coin_2 || 
 				cC.coinType == CoinController.CoinType.Coin_3 || 
 				cC.coinType == CoinController.CoinType.Coin_Giant)

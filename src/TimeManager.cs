@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using SimpleJSON;
 
 public class TimeManager : MonoBehaviour {
 	public static float GetRemainingTime (DateTime targetTime)

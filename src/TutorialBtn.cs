@@ -29,3 +29,7 @@ public class TutorialBtn : MonoBehaviour {
 		tutorialController.clickedBtn(tutorialBtnType, tutorialName);
 	}
 }
+
+public enum TutorialBtnType {
+	Close
+}
