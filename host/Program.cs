@@ -60,6 +60,11 @@ public class Session
             case "tap":
                 GameObject target = find(arg);
                 if (target == null) break;
+                if (!inView(target))
+                {
+                    output.WriteLine(arg + " is not in the camera's view");
+                    break;
+                }
                 PlayerLoop.PressPointer(target.transform.position.x, target.transform.position.y);
                 frames(1);
                 break;
@@ -132,6 +137,13 @@ public class Session
         return go;
     }
 
+    // The camera shows what lies within 8 units across and 12 up or down of where it looks.
+    static bool inView(GameObject target)
+    {
+        Vector3 camera = Camera.main.transform.position;
+        return Math.Abs(target.transform.position.x - camera.x) <= 8 && Math.Abs(target.transform.position.y - camera.y) <= 12;
+    }
+
     // The first item on the table (of the given CoinType) reaches the killer.
     void fall(string arg)
     {
@@ -167,6 +179,23 @@ public class Session
         return null;
     }
 
+    // How many items of each kind are on the table.
+    string tableSummary()
+    {
+        SortedDictionary<string, int> counts = new SortedDictionary<string, int>();
+        foreach (Transform child in GameObject.Find("COINS").transform)
+        {
+            DropPoolProfile item = child.GetComponent<DropPoolProfile>();
+            if (item == null || item.coinController == null) continue;
+            string type = item.coinController.coinType.ToString();
+            int n;
+            counts[type] = counts.TryGetValue(type, out n) ? n + 1 : 1;
+        }
+        List<string> parts = new List<string>();
+        foreach (KeyValuePair<string, int> entry in counts) parts.Add(entry.Value + " " + entry.Key);
+        return string.Join(", ", parts);
+    }
+
     // The text of every label on screen, by parent/name.
     public Dictionary<string, string> labelsOnScreen()
     {
@@ -199,6 +228,9 @@ public class Session
         shown = labelsOnScreen();
         foreach (KeyValuePair<string, string> entry in shown) output.WriteLine("  " + entry.Key + ": " + entry.Value);
         foreach (string text in PlayerLoop.GuiLabels) output.WriteLine("  GUI: " + text);
+        output.WriteLine("  table: " + tableSummary());
+        output.WriteLine("  slots: " + game.slotMachine.SlotL.slotValue + " " + game.slotMachine.SlotM.slotValue + " " + game.slotMachine.SlotR.slotValue
+            + ", credits " + game.slotMachine._credits);
         if (EtceteraAndroid.OpenAlertText != null) output.WriteLine("  alert: " + EtceteraAndroid.OpenAlertText);
     }
 }

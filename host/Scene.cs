@@ -168,6 +168,7 @@ public class Scene
         music.music_Jackpot = clip("music_Jackpot");
         music.music_JackpotTapBox = clip("music_JackpotTapBox");
         music.music_JackpotSlot = clip("music_JackpotSlot");
+        music.as_BGM.clip = music.music_Normal;
         game.musicController = music;
 
         add<PurchaseController>("Purchase", world);

@@ -78,6 +78,9 @@ public class BoxesController : MonoBehaviour
             boxController.jackPotAmount = Random.Range(50, 150);
             labelJackPotAward.text = string.Empty;
         }
+        // One box of the set holds the accumulated jackpot as its amount.
+        jackPotBox = boxes[Random.Range(0, boxes.Count)];
+        jackPotBox.jackPotAmount = gameController.accumulatedJackPot;
         go_tapToWin.SetActive(false);
         // Toggling off then on makes components on the prompt receive OnEnable again.
         go_tapToWin.SetActive(true);

@@ -60,7 +60,7 @@ public class OfflineRegenViewController : MonoBehaviour {
         Localization l = Localization.instance;
 
         uiL_RegenNum.text = numOfRegen.ToString();
-        uiLabel_offlineGen.text = l.Get("While Offline") + ": " + (GameController.SharedInstance.haveBoughtReduceCoinRegenTime() ? (GameController.SharedInstance.coinsRegenerationSeconds_offline / 2f).ToString() : GameController.SharedInstance.coinsRegenerationSeconds_offline.ToString()) + " " + l.Get("Minutes");
+        uiLabel_offlineGen.text = l.Get("While Offline") + ": " + (GameController.SharedInstance.haveBoughtReduceCoinRegenTime() ? (GameController.SharedInstance.coinsRegenerationSeconds_offline / 120f).ToString() : (GameController.SharedInstance.coinsRegenerationSeconds_offline / 60f).ToString()) + " " + l.Get("Minutes");
         uiLabel_playingGen.text = l.Get("While Playing") + ": " + (GameController.SharedInstance.haveBoughtReduceCoinRegenTime() ? (GameController.SharedInstance.coinRegenerationSeconds / 2f).ToString() : GameController.SharedInstance.coinRegenerationSeconds.ToString()) + " " + l.Get("Seconds");
         uiLabel_regenLimit.text = l.Get("Regen Limit") +  ": " + GameController.SharedInstance.coinsMax.ToString() + " " + l.Get("Coins");
     }

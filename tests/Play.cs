@@ -9,7 +9,7 @@ using Xunit;
 /// <summary>
 /// A fresh play session through the host's scene and commands. It starts clean, as after the engine's
 /// domain reload: the game's static events and TutorialController's static maps are cleared, and
-/// PlayerPrefs get a new file (reused by Restart, so a second start finds the first one's progress).
+/// PlayerPrefs get a new file in a folder of their own (reused by Restart, so a second start finds the first one's progress).
 /// </summary>
 public sealed class Play : IDisposable
 {
@@ -19,7 +19,9 @@ public sealed class Play : IDisposable
 
     public Play(int seed = 1, Action<Play> beforeStart = null)
     {
-        prefsPath = Path.Combine(Path.GetTempPath(), "coinpusher-test-" + Guid.NewGuid().ToString("N") + ".json");
+        string folder = Path.Combine(Path.GetTempPath(), "coinpusher-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(folder);
+        prefsPath = Path.Combine(folder, "playerprefs.json");
         UnityEngine.Random.InitState(seed);
         Start(beforeStart);
     }
@@ -72,6 +74,6 @@ public sealed class Play : IDisposable
 
     public void Dispose()
     {
-        File.Delete(prefsPath);
+        Directory.Delete(Path.GetDirectoryName(prefsPath), true);
     }
 }

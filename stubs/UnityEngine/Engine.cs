@@ -16,6 +16,7 @@ namespace UnityEngine
         static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         static readonly List<Invocation> _invokes = new List<Invocation>();
         static readonly List<Object> _toDestroy = new List<Object>();
+        static readonly List<Action> _contacts = new List<Action>();
         static readonly Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
 
         internal static float deltaTime;
@@ -41,6 +42,7 @@ namespace UnityEngine
             _coroutines.Clear();
             _invokes.Clear();
             _toDestroy.Clear();
+            _contacts.Clear();
             deltaTime = 0f;
             time = 0;
             frameCount = 0;
@@ -233,6 +235,8 @@ namespace UnityEngine
                 script.started = true;
                 Call(script, "Start");
             }
+            foreach (Action contact in _contacts.ToArray()) contact();
+            _contacts.Clear();
             foreach (MonoBehaviour script in scripts)
                 if (script.started && running(script)) Call(script, "Update");
 
@@ -316,6 +320,9 @@ namespace UnityEngine
             invoke.frame = frameCount;
             _invokes.Add(invoke);
         }
+
+        // Physics contacts are delivered in the next frame, after its Start calls.
+        internal static void AddContact(Action contact) { _contacts.Add(contact); }
 
         // ---------------------------------------------------------------- destroy
 
@@ -434,7 +441,7 @@ namespace UnityEngine
                 bool own = t.Assembly == typeof(Engine).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly && !own) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly && !own) continue;
                     if (!own && !f.IsPublic) continue;
                     f.SetValue(to, cloneValue(f.GetValue(from), map));
                 }
@@ -464,7 +471,7 @@ namespace UnityEngine
                 foreach (object item in (IList)value) copy.Add(cloneValue(item, map));
                 return copy;
             }
-            if (type.IsClass && type.IsSerializable && type.Assembly != typeof(object).Assembly)
+            if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly)
             {
                 object copy = Activator.CreateInstance(type, true);
                 copyFields(value, copy, type, map);

@@ -62,19 +62,23 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key) { Engine.keysDown.Add(key); }
 
-        // Two colliders meet: trigger messages where either is a trigger, collision messages otherwise.
+        // Two colliders meet in the next frame: trigger messages where either is a trigger, collision
+        // messages otherwise.
         public static void Contact(Collider a, Collider b)
         {
-            if (a.isTrigger || b.isTrigger)
+            Engine.AddContact(() =>
             {
-                a.gameObject.SendMessage("OnTriggerEnter", b);
-                b.gameObject.SendMessage("OnTriggerEnter", a);
-            }
-            else
-            {
-                a.gameObject.SendMessage("OnCollisionEnter", new Collision(b.gameObject));
-                b.gameObject.SendMessage("OnCollisionEnter", new Collision(a.gameObject));
-            }
+                if (a.isTrigger || b.isTrigger)
+                {
+                    a.gameObject.SendMessage("OnTriggerEnter", b);
+                    b.gameObject.SendMessage("OnTriggerEnter", a);
+                }
+                else
+                {
+                    a.gameObject.SendMessage("OnCollisionEnter", new Collision(b.gameObject));
+                    b.gameObject.SendMessage("OnCollisionEnter", new Collision(a.gameObject));
+                }
+            });
         }
     }
 }
