@@ -49,7 +49,6 @@ namespace UnityEngine
     {
         public Vector3 point;
         public float distance;
-        public Collider collider;
         public Rigidbody rigidbody;
     }
 
@@ -81,7 +80,6 @@ namespace UnityEngine
                 hit = true;
                 hitInfo.distance = d;
                 hitInfo.point = new Vector3(ray.origin.x, ray.origin.y, ray.origin.z + d);
-                hitInfo.collider = box;
                 hitInfo.rigidbody = attachedRigidbody(g);
             }
             return hit;
