@@ -144,6 +144,13 @@ public class Session
         return Math.Abs(target.transform.position.x - camera.x) <= 8 && Math.Abs(target.transform.position.y - camera.y) <= 12;
     }
 
+    // Labels in the world (not on the UI) show only where the camera looks.
+    static bool inWorld(Transform t)
+    {
+        while (t.parent != null && t.parent.parent != null) t = t.parent;
+        return t.name == "WORLD";
+    }
+
     // The first item on the table (of the given CoinType) reaches the killer.
     void fall(string arg)
     {
@@ -202,7 +209,7 @@ public class Session
         Dictionary<string, string> labels = new Dictionary<string, string>();
         foreach (UILabel label in (UILabel[])UnityEngine.Object.FindObjectsOfType(typeof(UILabel)))
         {
-            if (!label.enabled || string.IsNullOrEmpty(label.text)) continue;
+            if (!label.enabled || string.IsNullOrEmpty(label.text) || inWorld(label.transform) && !inView(label.gameObject)) continue;
             labels[label.transform.parent.name + "/" + label.name] = label.text.Replace("\r\n", " ").Replace("\n", " ");
         }
         return labels;
