@@ -308,6 +308,11 @@ public class ScreensTests
             Assert.Equal("Font_Chinese", font("title_options"));
             play.Run("click back_options", "click btn_missions");
             Assert.Equal("Font_Chinese", font("title_missions"));
+
+            // The language is kept for the next start.
+            play.Restart();
+            play.Run("click btn_options");
+            Assert.Equal("Font_Chinese", font("title_options"));
         }
     }
 

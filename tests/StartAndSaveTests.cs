@@ -143,6 +143,20 @@ public class StartAndSaveTests
     }
 
     [Fact]
+    public void OfflineRegen_OkDuringTheOpeningThenOkAgainClosesThePopUp()
+    {
+        using (Play play = new Play(1, away(4, 1400)))
+        {
+            play.Run("click offline_ok", "wait 1");
+            Assert.NotNull(play.Label("offline_root/offline_coins"));
+            play.Run("click offline_ok", "wait 1");
+            Assert.Null(play.Label("offline_root/offline_coins"));
+            play.Run("click notice_ok", "wait 0.5", "click btn_options");
+            Assert.Equal(GameController.GameState.Options, play.game.gameState);
+        }
+    }
+
+    [Fact]
     public void OnlineRegen_OneCoinPerIntervalBelowTheCap_HalvedAfterThePurchase()
     {
         // The regen timer starts at 0, so the first frame already adds a coin: 5 becomes 6.

@@ -1,5 +1,5 @@
-// Stand-in for NGUI's Localization: the current language, and Get(key) answering the language's text
-// for the key, or the key itself where the game ships no text for it (it ships none here).
+// Stand-in for NGUI's Localization: the current language, kept in PlayerPrefs across starts, and
+// Get(key) answering the key itself (the game ships no text tables: NGUI's answer for a missing entry).
 using UnityEngine;
 
 public class Localization : MonoBehaviour
@@ -13,12 +13,16 @@ public class Localization : MonoBehaviour
 	{
 		get
 		{
-			if (mInst == null) mInst = new GameObject("Localization").AddComponent<Localization>();
+			if (mInst == null)
+			{
+				mInst = new GameObject("Localization").AddComponent<Localization>();
+				mInst.mLanguage = PlayerPrefs.GetString("Language", "English");
+			}
 			return mInst;
 		}
 	}
 
-	// Setting it sends OnLocalize to every active object.
+	// Setting it keeps the choice for the next start and sends OnLocalize to every active object.
 	public string currentLanguage
 	{
 		get { return mLanguage; }
@@ -26,6 +30,7 @@ public class Localization : MonoBehaviour
 		{
 			if (mLanguage == value) return;
 			mLanguage = value;
+			PlayerPrefs.SetString("Language", value);
 			Engine.Broadcast("OnLocalize", this);
 		}
 	}

@@ -1,6 +1,7 @@
 // Stand-in for NGUI's tweens: a behaviour that runs its factor over `duration`; Play(true) toward the
 // end, Play(false) toward the start. On arriving it disables itself and sends `callWhenFinished` to
-// `eventReceiver` once; a tween already at the end it is played toward sends nothing.
+// `eventReceiver` once; a tween already at the end it is played toward arrives on the next frame and
+// sends it too, as NGUI does.
 using UnityEngine;
 
 public class UITweener : MonoBehaviour
@@ -15,7 +16,6 @@ public class UITweener : MonoBehaviour
 	public void Play(bool forward)
 	{
 		mForward = forward;
-		if (forward ? mFactor >= 1f : mFactor <= 0f) return;
 		enabled = true;
 	}
 
