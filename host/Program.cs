@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -112,6 +113,9 @@ public class Session
                 PlayerLoop.Pause(false);
                 frames(1);
                 break;
+            case "menu":
+                menu(arg);
+                break;
             case "show":
                 show();
                 return;
@@ -119,7 +123,7 @@ public class Session
                 PlayerLoop.Quit();
                 return;
             default:
-                output.WriteLine("commands: tap NAME, click NAME, fall KILLER [TYPE], wait SECONDS, key escape, alert TEXT, pause, resume, show, quit");
+                output.WriteLine("commands: tap NAME, click NAME, fall KILLER [TYPE], wait SECONDS, key escape, alert TEXT, pause, resume, show, menu NAME ITEM, quit");
                 return;
         }
         printChanges();
@@ -135,6 +139,28 @@ public class Session
         GameObject go = name == null ? null : GameObject.Find(name);
         if (go == null) output.WriteLine("nothing named " + name + " is on screen");
         return go;
+    }
+
+    // The editor's part: runs the [ContextMenu("ITEM")] command of the components of the object NAME.
+    void menu(string arg)
+    {
+        string[] words = (arg ?? "").Split(new[] { ' ' }, 2);
+        GameObject target = find(words[0]);
+        if (target == null) return;
+        string item = words.Length > 1 ? words[1].Trim() : "";
+        bool ran = false;
+        foreach (MonoBehaviour component in target.GetComponentsInChildren<MonoBehaviour>())
+        {
+            if (component.gameObject != target) continue;
+            foreach (MethodInfo method in component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                foreach (ContextMenu attribute in method.GetCustomAttributes(typeof(ContextMenu), true))
+                    if (attribute.menuItem == item)
+                    {
+                        method.Invoke(component, null);
+                        ran = true;
+                    }
+        }
+        if (!ran) output.WriteLine("no menu item \"" + item + "\" on " + words[0]);
     }
 
     // The camera shows what lies within 8 units across and 12 up or down of where it looks.
@@ -203,6 +229,20 @@ public class Session
         return string.Join(", ", parts);
     }
 
+    // The walls, the flags up, the character's clip and the effects alive.
+    string movingParts()
+    {
+        int flagsUp = 0;
+        foreach (Transform flag in game.flags.flagTransforms)
+            if (flag.localPosition.y > -1.25f) flagsUp++;
+        string clip = "none";
+        Animation animation = game.characterController.animationController;
+        foreach (AnimationState state in animation.states)
+            if (animation.IsPlaying(state.name)) clip = state.name;
+        return "walls " + (game.wallController.wallUpTime > 0 ? "up" : "down") + ", flags up " + flagsUp + ", character " + clip
+            + ", effects " + UnityEngine.Object.FindObjectsOfType(typeof(ParticleSystem)).Length;
+    }
+
     // The text of every label on screen, by parent/name.
     public Dictionary<string, string> labelsOnScreen()
     {
@@ -235,7 +275,11 @@ public class Session
         shown = labelsOnScreen();
         foreach (KeyValuePair<string, string> entry in shown) output.WriteLine("  " + entry.Key + ": " + entry.Value);
         foreach (string text in PlayerLoop.GuiLabels) output.WriteLine("  GUI: " + text);
+        foreach (UISprite sprite in (UISprite[])UnityEngine.Object.FindObjectsOfType(typeof(UISprite)))
+            if (sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName) && !(inWorld(sprite.transform) && !inView(sprite.gameObject)))
+                output.WriteLine("  " + sprite.transform.parent.name + "/" + sprite.name + ": " + sprite.spriteName);
         output.WriteLine("  table: " + tableSummary());
+        output.WriteLine("  moving parts: " + movingParts());
         output.WriteLine("  slots: " + game.slotMachine.SlotL.slotValue + " " + game.slotMachine.SlotM.slotValue + " " + game.slotMachine.SlotR.slotValue
             + ", credits " + game.slotMachine._credits);
         if (EtceteraAndroid.OpenAlertText != null) output.WriteLine("  alert: " + EtceteraAndroid.OpenAlertText);

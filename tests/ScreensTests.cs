@@ -28,15 +28,6 @@ public class ScreensTests
         return puzzles.pieceSprites.Count(s => s.enabled);
     }
 
-    // Runs an editor context-menu command as the editor does: the method carrying that [ContextMenu].
-    static string menu(Play play, Component target, string item)
-    {
-        MethodInfo method = target.GetType().GetMethods(Any).Single(m =>
-            m.GetCustomAttributes(typeof(ContextMenu), false).Cast<ContextMenu>().Any(a => a.menuItem == item));
-        int from = play.output.GetStringBuilder().Length;
-        method.Invoke(target, null);
-        return play.output.ToString().Substring(from);
-    }
 
     // ------------------------------------------------------------------ 10 Missions
 
@@ -461,15 +452,15 @@ public class ScreensTests
             UILabel[] labels = checkAtlas.go_changeObjectHost.GetComponentsInChildren<UILabel>();
             int swapped = labels.Count(l => l.font == from);
             Assert.True(swapped > 0);
-            Assert.Contains("Change Font-Font_English: " + swapped, menu(play, checkAtlas, "Change All UILabel To Target Atlas"));
+            Assert.Contains("Change Font-Font_English: " + swapped, play.Run("menu CheckAtlas Change All UILabel To Target Atlas"));
             Assert.DoesNotContain(labels, l => l.font == from);
-            menu(play, checkAtlas, "Clear up");
+            play.Run("menu CheckAtlas Clear up");
             Assert.Null(checkAtlas.go_changeObjectHost);
             Assert.Empty(checkAtlas.changeTarget);
 
             // CheckerController: the localized labels on screen with their keys.
             play.Run("click notice_ok", "wait 0.5", "click btn_options");
-            string output = menu(play, GameObject.Find("Checker").GetComponent<CheckerController>(), "Check all UILocalizationWithFont in scene");
+            string output = play.Run("menu Checker Check all UILocalizationWithFont in scene");
             Assert.Contains("ui obj name: title_options      localization words: Options", output);
             Assert.Contains("Total using UILocalizeWithFont: 1", output);
 
@@ -479,7 +470,7 @@ public class ScreensTests
             pool.list_hexagonCoin1.Clear();
             pool.list_Egg.Clear();
             pool.list_Plush_Odie.Clear();
-            menu(play, pool, "Get ref");
+            play.Run("menu POOL Get ref");
             Assert.True(pool.list_hexagonCoin1.Count > 0);
             Assert.Equal(idle("item_coin_1"), pool.list_hexagonCoin1.Count);
             Assert.Equal(idle("item_capsule"), pool.list_Egg.Count);
