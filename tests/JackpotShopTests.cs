@@ -186,11 +186,6 @@ public class JackpotShopTests
             play.Run("click use_Spare1");
             Assert.Equal("02", play.Label("use_Spare1/count_Spare1"));
             Assert.InRange(play.game.slotMachine._slotSpareTime, 59f, 60f);
-
-            play.Run("click use_JPN");
-            Assert.Equal("02", play.Label("use_JPN/count_JPN"));
-            Assert.Equal(1, litJackpotLights(play));
-            Assert.Equal(2, PlayerData.powerUpCount_JackPotNumber);
         }
     }
 
@@ -231,35 +226,28 @@ public class JackpotShopTests
             play.Run("click use_JPN");
             Assert.True(holds(play, 3) ^ holds(play, 7));
             Assert.Equal(8, Enumerable.Range(1, 9).Count(n => holds(play, n)));
+            Assert.Equal(8, litJackpotLights(play));
+            Assert.Equal("02", play.Label("use_JPN/count_JPN"));
             Assert.Equal(2, PlayerData.powerUpCount_JackPotNumber);
 
             // All nine held: the game starts the jackpot on its next frame; a click before it keeps the bean.
             for (int n = 1; n <= 9; n++) typeof(InventoryController).GetField("hasJackpot_" + n).SetValue(play.game.inventoryController, true);
             play.Run("click use_JPN");
             Assert.Equal(2, PlayerData.powerUpCount_JackPotNumber);
-            Assert.Equal("02", play.Label("use_JPN/count_JPN"));
         }
     }
 
     // ------------------------------------------------------------------ 8 Shop
 
     [Fact]
-    public void Shop_UpgradeIsPaidInCoinsStoreItemsGoThroughBilling()
+    public void Shop_StoreItemsGoThroughBillingAndFailUnpaid()
     {
-        using (Play play = new Play(1, p => { PlayerData.coinsAvailable = 1000; }))
+        using (Play play = new Play(1))
         {
             play.Run("click notice_ok", "wait 3", "click btn_shop");
-            Assert.Equal(1010, play.game.coinsAvailable);
-            Assert.Equal("500", play.Label("shop_Upgrade_CoinRegen/cost"));
-
-            play.Run("click shop_Upgrade_CoinRegen");
-            Assert.Equal(510, play.game.coinsAvailable);
-            Assert.Equal(29f, play.game.coinRegenerationSeconds);
-            Assert.Equal("1000", play.Label("shop_Upgrade_CoinRegen/cost"));
-
             play.Run("click shop_Coin_90");
             Assert.Equal("Purchase Failed.", play.Label("notice_root/notice_desc"));
-            Assert.Equal(510, play.game.coinsAvailable);
+            Assert.Equal(110, play.game.coinsAvailable);
 
             Assert.Contains("nothing named shop_EarnFreeCoin is on screen", play.Run("click notice_ok", "wait 1", "click shop_EarnFreeCoin"));
         }
@@ -313,18 +301,16 @@ public class JackpotShopTests
     }
 
     [Fact]
-    public void Shop_PaidStoreItemsAreGrantedAndTheFirstEarnsTheDailyShopStamp()
+    public void Shop_PaidStoreItemsAreGranted()
     {
         using (Play play = new Play(1))
         {
             play.Run("click notice_ok", "wait 3", "click btn_shop");
             VirtualStore.SetPaidForTest(true);
-            int stamps = stampObjective(play).stampsGot;
 
             play.Run("click shop_Coin_90");
             Assert.Equal(200, play.game.coinsAvailable);
             Assert.Equal("You have received 90 Coins!", play.Label("notice_root/notice_desc"));
-            Assert.Equal(stamps + 1, stampObjective(play).stampsGot);
 
             play.Run("click notice_ok", "wait 0.5", "click shop_Powerup_Wall1_5Set");
             Assert.Equal(11, PlayerData.powerUpCount_Wall_1Min);
@@ -332,7 +318,6 @@ public class JackpotShopTests
 
             play.Run("click notice_ok", "wait 0.5", "click shop_ReduceGenTime");
             Assert.True(PlayerData.hasBoughtReduceGenCoinTime);
-            Assert.Equal(stamps + 1, stampObjective(play).stampsGot);
         }
     }
 

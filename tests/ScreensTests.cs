@@ -242,12 +242,11 @@ public class ScreensTests
     }
 
     [Fact]
-    public void QuitDialog_CancelStaysAndQuitSavesEverythingAndEnds()
+    public void QuitDialog_CancelStaysAndQuitEnds()
     {
         using (Play play = new Play(32))
         {
-            play.game.missions.missionEasy = mission(CT.Coin_1, 50, NT.mission_wall1);
-            play.Run("click notice_ok", "fall collector Coin_1", "key escape");
+            play.Run("click notice_ok", "key escape");
             Assert.True(QuitGameDialogController.IsInQuitDialog());
             play.Run("alert Cancel", "wait 0.5");
             Assert.False(PlayerLoop.HasQuit);
@@ -257,14 +256,23 @@ public class ScreensTests
             Assert.Equal(State.Missions, play.game.gameState);
             Assert.Contains("Alert: Quit Game", play.Run("key escape", "key escape"));
 
-            int coins = play.game.coinsAvailable;
             Assert.Contains("! Prepare to quit game", play.Run("alert Quit"));
             Assert.True(PlayerLoop.HasQuit);
+        }
+    }
 
-            play.Restart();
-            Assert.Equal(1, play.game.missions.missionEasy.progress);
-            Assert.Equal(coins, play.game.coinsAvailable);
-            Assert.Equal(1, PlayerData.coinsDroppedTotal);
+    [Fact]
+    public void QuitDialog_BackKeyCancelsItAndButtonsAnswerAgain()
+    {
+        using (Play play = new Play(33))
+        {
+            play.Run("click notice_ok", "wait 0.5", "key escape");
+            Assert.True(QuitGameDialogController.IsInQuitDialog());
+            play.Run("key escape", "wait 0.5");
+            Assert.False(QuitGameDialogController.IsInQuitDialog());
+            Assert.Null(EtceteraAndroid.OpenAlertText);
+            play.Run("click btn_missions");
+            Assert.Equal(State.Missions, play.game.gameState);
         }
     }
 

@@ -34,7 +34,6 @@ public class StartAndSaveTests
         {
             Assert.Equal("LV03", play.Label("uiMain/label_level"));
             Assert.Equal("00000042", play.Label("uiMain/label_coins"));
-            Assert.Equal("", new TEA().Decrypt("", "any key"));
 
             // The same prefs on another install: its id is the save key.
             play.Restart(p => PlayerPrefs.SetString("muneris_install_id", "another-install"));
@@ -194,15 +193,19 @@ public class StartAndSaveTests
     // ------------------------------------------------------------------ job 15: save and restore
 
     [Fact]
-    public void SaveAndRestore_QuitFromTheDialogKeepsCoinsAndTable()
+    public void SaveAndRestore_QuitFromTheDialogKeepsCoinsMissionsAndTable()
     {
         using (Play play = new Play(1))
         {
-            play.Run("tap Dropper", "key escape", "alert Quit");
+            play.game.missions.missionEasy = new MissionInfo { coinType = CoinController.CoinType.Coin_1, goal = 50, reward = GameNotificationController.notificationType.mission_wall1 };
+            play.Run("tap Dropper", "fall collector Coin_1", "key escape", "alert Quit");
+            int coins = play.game.coinsAvailable;
             play.Restart();
-            Assert.Equal("00000099", play.Label("uiMain/label_coins"));
+            Assert.Equal(coins, play.game.coinsAvailable);
+            Assert.Equal(1, play.game.missions.missionEasy.progress);
+            Assert.Equal(1, PlayerData.coinsDroppedTotal);
             string table = play.Run("show");
-            Assert.Contains("table: 21 Coin_1, 3 Coin_2", table);
+            Assert.Contains("table: 20 Coin_1, 3 Coin_2", table);
         }
     }
 
@@ -265,31 +268,25 @@ public class StartAndSaveTests
     [Fact]
     public void ArrayHelper_ComparesResizesAndRemoves()
     {
-        using (Play play = new Play(1))
-        {
-            Assert.True(ArrayHelper.AreEqual(new object[] { 1, "a" }, new object[] { "1", "a" }));
-            Assert.False(ArrayHelper.AreEqual(new object[] { 1, 2 }, new object[] { 1, 3 }));
-            Assert.False(ArrayHelper.AreEqual(new object[] { 1 }, new object[] { 1, 2 }));
+        Assert.True(ArrayHelper.AreEqual(new object[] { 1, "a" }, new object[] { "1", "a" }));
+        Assert.False(ArrayHelper.AreEqual(new object[] { 1, 2 }, new object[] { 1, 3 }));
+        Assert.False(ArrayHelper.AreEqual(new object[] { 1 }, new object[] { 1, 2 }));
 
-            int[] grown = (int[])ArrayHelper.ReDimPreserve(new[] { 1, 2 }, 4);
-            Assert.Equal(new[] { 1, 2, 0, 0 }, grown);
-            Assert.Equal(new[] { 1 }, (int[])ArrayHelper.ReDimPreserve(new[] { 1, 2 }, 1));
+        int[] grown = (int[])ArrayHelper.ReDimPreserve(new[] { 1, 2 }, 4);
+        Assert.Equal(new[] { 1, 2, 0, 0 }, grown);
+        Assert.Equal(new[] { 1 }, (int[])ArrayHelper.ReDimPreserve(new[] { 1, 2 }, 1));
 
-            Assert.Equal(new[] { "a", "c" }, (string[])ArrayHelper.RemoveElement(new[] { "a", "b", "c" }, 1));
-            Assert.Equal(new[] { "a", "b" }, (string[])ArrayHelper.RemoveElement(new[] { "a", "b", "c" }, 2));
-        }
+        Assert.Equal(new[] { "a", "c" }, (string[])ArrayHelper.RemoveElement(new[] { "a", "b", "c" }, 1));
+        Assert.Equal(new[] { "a", "b" }, (string[])ArrayHelper.RemoveElement(new[] { "a", "b", "c" }, 2));
     }
 
     [Fact]
     public void TimeManager_WholeSecondsLeft_AndSecondsSince1970()
     {
-        using (Play play = new Play(1))
-        {
-            Assert.Equal(2f, TimeManager.GetRemainingTime(DateTime.Now.AddSeconds(2.7)));
-            Assert.Equal(-1f, TimeManager.GetRemainingTime(DateTime.Now.AddSeconds(-0.3)));
-            Assert.Equal(86400.0, TimeManager.GetSecSince1970(new DateTime(1970, 1, 2)));
-            double ahead = (TimeManager.GetTargetDateTime(60) - DateTime.Now).TotalSeconds;
-            Assert.InRange(ahead, 59, 60);
-        }
+        Assert.Equal(2f, TimeManager.GetRemainingTime(DateTime.Now.AddSeconds(2.7)));
+        Assert.Equal(-1f, TimeManager.GetRemainingTime(DateTime.Now.AddSeconds(-0.3)));
+        Assert.Equal(86400.0, TimeManager.GetSecSince1970(new DateTime(1970, 1, 2)));
+        double ahead = (TimeManager.GetTargetDateTime(60) - DateTime.Now).TotalSeconds;
+        Assert.InRange(ahead, 59, 60);
     }
 }

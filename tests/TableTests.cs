@@ -211,6 +211,38 @@ public class TableTests
     }
 
     [Fact]
+    public void Pusher_MovesFasterWhileSpeedTimeRuns_EachExtendLengthensOneStroke()
+    {
+        using (Play play = new Play(1))
+        {
+            PusherController pusher = play.game.pusherController;
+            System.Func<int, float> farthest = seconds =>
+            {
+                float z = 0;
+                for (int i = 0; i < seconds * 10; i++)
+                {
+                    play.Run("wait 0.1");
+                    z = System.Math.Max(z, pusher.transform.localPosition.z);
+                }
+                return z;
+            };
+            // 2 units a second, then 5 while the speed time runs down.
+            play.Run("wait 0.5");
+            Assert.InRange(pusher.transform.localPosition.z, 0.9f, 1.2f);
+            pusher.speedTime = 1;
+            play.Run("wait 0.5");
+            Assert.InRange(pusher.transform.localPosition.z, 3.4f, 3.7f);
+            Assert.InRange(pusher.speedTime, 0.45f, 0.55f);
+
+            // One stroke reaches 8 instead of 4, then they are normal again.
+            pusher.extendCount = 1;
+            Assert.Equal(8, farthest(10), 3);
+            Assert.Equal(0, pusher.extendCount);
+            Assert.Equal(4, farthest(8), 3);
+        }
+    }
+
+    [Fact]
     public void MysteryBox_GivesExactlyOneOfWallsSpareOrJellyBean()
     {
         using (Play play = new Play(3))
@@ -384,17 +416,20 @@ public class TableTests
         using (Play play = new Play(7))
         {
             SlotMachine slots = play.game.slotMachine;
+            // What each judged spin showed; asserted outside the handler, where a failure is not swallowed.
             List<string> spins = new List<string>();
+            List<bool> outerPairWins = new List<bool>();
             SlotMachine.SlotMachineEvent += s =>
             {
                 if (s == S.Started) return;
-                Assert.Equal(s == S.Win, slots.SlotL.slotValue == slots.SlotR.slotValue);
+                outerPairWins.Add((s == S.Win) == (slots.SlotL.slotValue == slots.SlotR.slotValue));
                 spins.Add(slots.SlotM.slotValue.ToString());
             };
             play.Run("click notice_ok", "wait 0.5", "click use_Spare1");
             Assert.Equal("02", play.Label("use_Spare1/count_Spare1"));
             play.Run("fall slot_left Coin_2", "fall slot_left Coin_2", "wait 26");
             Assert.Equal(new[] { "Spare", "Spare", "Spare", "Spare" }, spins);
+            Assert.Equal(new[] { true, true, true, true }, outerPairWins);
 
             spins.Clear();
             play.Run("wait 35", "fall slot_left Coin_1", "wait 5.5");
