@@ -8,8 +8,8 @@ public class CFX_AutoDestructShuriken : MonoBehaviour
 	// If false, the object will be permanentley destructed.
 	public bool OnlyDeactivate;
 
-	// Removes itself once the particle system is done.
-	void Start()
+	// Removes itself once the particle system is done; runs again each time a pooled copy is reactivated.
+	void OnEnable()
 	{
 		// Check periodically whether the particle system is still alive.
 		StartCoroutine("CheckIfAlive");

@@ -28,8 +28,8 @@ public class CharController : MonoBehaviour
     // Use this for initialization
     void Start ()
     {
-        // These events are static, so the handlers stay registered until unHook runs, even after
-        // this object is gone.
+        // These events are static, so the handlers stay registered until unHook runs, at the
+        // latest when this object is destroyed.
         DropPoolProfile.CoinKilled += CoinDestroyedEvent;
         SlotMachine.SlotMachineEvent += SlotMachineEvent;
         ConfigureAnimations();
@@ -44,6 +44,11 @@ public class CharController : MonoBehaviour
         {
             playRandomAnimation(clipsHappy, true);
         }
+    }
+
+    void OnDestroy()
+    {
+        unHook();
     }
 
     public void unHook()

@@ -86,6 +86,7 @@ public class CoinController : MonoBehaviour
                 // Scaled by 1 / timeScale so the delay runs on real time, not game time; a
                 // timeScale of 0 makes this divide by zero.
                 _freezeDelay -= UnityEngine.Time.deltaTime / Time.timeScale;
+                if (_freezeDelay <= 0.0f) this.rigidbody.constraints = RigidbodyConstraints.FreezePositionX;
             }
         }
 

@@ -26,6 +26,11 @@ public class CostumeButtonController : MonoBehaviour
 
     }
 
+    void OnDestroy()
+    {
+        GameController.GameStateChanged -= gameStateChange;
+    }
+
     // Update is called once per frame
     void Update()
     {

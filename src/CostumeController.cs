@@ -178,9 +178,9 @@ public class CostumeController : MonoBehaviour
 
     public void awardStamp()
     {
-        // Returns -1 when every stamp costume is unlocked, which would make the indexing below
-        // throw.
+        // Returns -1 when every stamp costume is unlocked; the stamp then counts for nothing.
         int index = currentObjectiveIndex(CostumeMode.Stamps);
+        if (index < 0) return;
 
         costumeInfo[index].stampsGot++;
 

@@ -350,6 +350,10 @@ public class GameController : MonoBehaviour {
         removeListeners();
     }
 
+    void OnDestroy(){
+        DropPoolProfile.CoinKilled -= CoinDestroyedEvent;
+    }
+
     void OnApplicationPause( bool pause ){
         if( pause ){
             saveAll();
@@ -678,7 +682,7 @@ public class GameController : MonoBehaviour {
             PlayerData.firstTimeLoginDate = DateTime.Now.ToString();
         }
 
-        int aDay = 88640;
+        int aDay = 86400;
         // Days are measured from the first login time, stored as a string and parsed back. Each
         // report fires only inside its own window.
         float diff = (float)(TimeManager.GetCurrentDateTime() - DateTime.Parse(PlayerData.firstTimeLoginDate)).TotalSeconds;
@@ -1496,7 +1500,7 @@ public class GameController : MonoBehaviour {
             FlurryController.LogEvent("Game - Level Up","level",_LEVEL.ToString());
         }
 
-        slider_levelProgress.sliderValue = (float)_XP/(float)(_LEVEL*50);
+        slider_levelProgress.sliderValue = (float)_XP/(float)(_LEVEL*xpMultiplier);
     }
 
     private void refreshUI () {
@@ -1703,9 +1707,9 @@ public class GameController : MonoBehaviour {
             FlurryController.LogEvent("Num Of Coin","when start the app","4001-5000");
         }else if(coinsAvailable<=10000){
             FlurryController.LogEvent("Num Of Coin","when start the app","5001-10000");
-        }else if(coinsAvailable<=200000){
+        }else if(coinsAvailable<=20000){
             FlurryController.LogEvent("Num Of Coin","when start the app","10001-20000");
-        }else if(coinsAvailable>200000){
+        }else if(coinsAvailable>20000){
             FlurryController.LogEvent("Num Of Coin","when start the app","20000+");
         }
     }
@@ -1743,9 +1747,9 @@ public class GameController : MonoBehaviour {
             FlurryController.LogEvent("Num Of Coin","when quit the app","4001-5000");
         }else if(coinsAvailable<=10000){
             FlurryController.LogEvent("Num Of Coin","when quit the app","5001-10000");
-        }else if(coinsAvailable<=200000){
+        }else if(coinsAvailable<=20000){
             FlurryController.LogEvent("Num Of Coin","when quit the app","10001-20000");
-        }else if(coinsAvailable>200000){
+        }else if(coinsAvailable>20000){
             FlurryController.LogEvent("Num Of Coin","when quit the app","20000+");
         }
     }

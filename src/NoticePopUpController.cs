@@ -13,6 +13,7 @@ public class NoticePopUpController : MonoBehaviour
     #endregion
     static NoticePopUpController _Instance;
     bool _isOpeningPopUp = false;
+    bool _isClosingPopUp = false;
 
     public List<NoticePopUpInfo> _noticeList = new List<NoticePopUpInfo>();
     void Awake()
@@ -98,8 +99,9 @@ public class NoticePopUpController : MonoBehaviour
     }
     void closePopUp()
     {
-        if (_noticeList.Count > 0)
+        if (_noticeList.Count > 0 && !_isClosingPopUp)
         {
+            _isClosingPopUp = true;
             _noticeList.RemoveAt(0);
             animatePopUp(false);
             animatePopUpBG(false);
@@ -107,6 +109,7 @@ public class NoticePopUpController : MonoBehaviour
     }
     public void finishAnimateClosePopUp()
     {
+        _isClosingPopUp = false;
         if (_noticeList.Count > 0)
         {
             createNoticePopUp();

@@ -62,8 +62,7 @@ public class ShopButtonController : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		// This static event is never unsubscribed in OnDestroy, so a destroyed button can still
-		// receive gameStateChange calls.
+		// Unsubscribed in OnDestroy with the other listeners.
 		GameController.GameStateChanged += gameStateChange;
 		
 		refreshUI();
@@ -81,6 +80,7 @@ public class ShopButtonController : MonoBehaviour {
 	
 	void removeListeners(){
 		PurchaseController.OnPurcahseCompleted -= onPurchaseCompleted;
+		GameController.GameStateChanged -= gameStateChange;
 	}
 	
 	/// <summary>

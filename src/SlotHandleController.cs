@@ -66,7 +66,7 @@ public class SlotHandleController : MonoBehaviour {
 		hit = new RaycastHit();
 		
 		// Default ray straight along +Z from the camera. It is used when no mouse or touch
-		// platform matches or no finger is down, so a hit on the handle there can count as a pull.
+		// platform matches or no finger is down; a hit there is no pull.
 		Ray ray = new Ray(Camera.main.transform.position,Vector3.forward);
 		
 		if(Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.WindowsPlayer){
@@ -92,7 +92,7 @@ public class SlotHandleController : MonoBehaviour {
 			}else{
 				// On touch devices, any frame where a finger is on the handle counts, not only the
 				// first frame of the touch.
-				return true;
+				return Input.touchCount > 0;
 			}
 		}
 		return false;

@@ -79,7 +79,15 @@ public class StampController : MonoBehaviour
 			dailyStamp_Visit = false;
 			dailyStamp_Get100Coins = false;
 			dailyStamp_coinCount = 0;
+			// Saved at once, so a restart the same day after a crash keeps the new day.
+			OnApplicationQuit();
 		}
+	}
+	
+	void OnDestroy()
+	{
+		GameController.GameStateChanged -= gameStateChange;
+		DropPoolProfile.CoinKilled -= CoinDestroyedEvent;
 	}
 	
 	public void OnApplicationQuit()
@@ -260,12 +268,13 @@ public class StampController : MonoBehaviour
 		#endregion
 		
 		CostumeController.CostumeInfo objective = gameController.costumes.currentObjective(CostumeController.CostumeMode.Stamps);
-		stampCardLabel.text = Localization.instance.Get("You have") + " " + objective.stampCardsGot;
+		// No objective is left once every stamp costume is unlocked.
+		stampCardLabel.text = Localization.instance.Get("You have") + " " + (objective != null ? objective.stampCardsGot : 0);
 		
 		for(int i = 0; i < stampLabels.Count; i++)
 		{
 			// Fills the first stampsGot slots.
-			stampLabels[i].transform.gameObject.SetActiveRecursively(objective.stampsGot > i);
+			stampLabels[i].transform.gameObject.SetActiveRecursively(objective != null && objective.stampsGot > i);
 		}
 		
 		sprite_shop.gameObject.SetActiveRecursively(dailyStamp_Shop);

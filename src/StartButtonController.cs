@@ -29,7 +29,7 @@ public class StartButtonController : MonoBehaviour
 		hitInfo = new RaycastHit();
 		
 		// This default ray is used only if neither platform branch below replaces it, for example
-		// on mobile with no touch.
+		// on mobile with no touch; a hit on it does not count.
 		Ray touchRay = new Ray(Camera.main.transform.position, Vector3.forward);
 		
 		if(Application.platform == RuntimePlatform.OSXEditor 
@@ -74,7 +74,7 @@ public class StartButtonController : MonoBehaviour
 					return false;
 				}
 				
-				return true;
+				return Input.touchCount > 0;
 			}
 		}
 		

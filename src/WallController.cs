@@ -57,7 +57,7 @@ public class WallController : MonoBehaviour {
 	public void addSeconds (int seconds) {
 		// Time adds to whatever is left; e.g. 3 s left plus addSeconds(10) gives 13 s.
 		_wallUpTime += seconds;
-		if (seconds <= 0) {
+		if (seconds > 0) {
 			FlurryController.LogEvent("Powerup - Wall - Activated");
 		}
 	}

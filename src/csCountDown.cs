@@ -39,9 +39,7 @@ private string countDown = string.Empty;
 		long numOfMins   = (long)Math.Floor((double)(timeGone / TicksPerMinute)); timeGone -= numOfMins   * TicksPerMinute;
 		long numOfSecs   = (long)Math.Floor((double)(timeGone / TicksPerSecond)); timeGone -= numOfSecs   * TicksPerSecond;
 		
-        // The hours value is shown reduced by one, so the hours can read -1 when fewer than 60
-        // minutes remain past the whole days.
-        countDown = string.Format("{0} Days, {1} Hours, {2} Minutes, {3} Seconds " + "til launch.", numOfDays, numOfHours - 1, numOfMins, numOfSecs);
+        countDown = string.Format("{0} Days, {1} Hours, {2} Minutes, {3} Seconds " + "til launch.", numOfDays, numOfHours, numOfMins, numOfSecs);
         
     }
 

@@ -405,6 +405,12 @@ public class JackpotShopTests
             play.Restart();
             Assert.True(play.game.costumes.costumeInfo[2].unlocked);
             Assert.Equal(1, stampObjective(play).stampsGot);
+
+            // Once every stamp costume is unlocked a stamp counts for nothing, and the stamp screen still opens.
+            foreach (CostumeController.CostumeInfo costume in play.game.costumes.costumeInfo) costume.unlocked = true;
+            string log = play.Run("click btn_shop", "click shop_Stamp", "click btn_stamps");
+            Assert.DoesNotContain("Exception", log);
+            Assert.Equal("You have 0", play.Label("uiStamps/label_stampCards"));
         }
     }
 

@@ -207,6 +207,15 @@ public class ScreensTests
             play.Run("click back_dressup", "wait 1.5");
             Assert.Equal(State.MainScreen, play.game.gameState);
             Assert.True(play.game.uiMain.activeSelf);
+
+            // Torn down, as on a scene reload: nothing destroyed stays on the static events.
+            Transform scene = play.game.transform;
+            while (scene.parent != null) scene = scene.parent;
+            UnityEngine.Object.Destroy(scene.gameObject);
+            UnityEngine.Object.Destroy(play.game.characterController.gameObject);
+            play.Run("wait 0.1");
+            Assert.Null(typeof(GameController).GetField("GameStateChanged", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
+            Assert.Null(DropPoolProfile.CoinKilled);
         }
     }
 
@@ -393,6 +402,12 @@ public class ScreensTests
             Assert.True(play.game.gameNotifications.transform.localPosition.y > 200);
             play.Run("wait 3");
             Assert.True(play.game.gameNotifications.transform.localPosition.y < -100);
+
+            // A second OK while a notice closes skips none of those queued.
+            GameController.ShowMunerisMSG("Store", "thanks");
+            GameController.ShowMunerisMSG("Bank", "more");
+            play.Run("wait 0.5", "click notice_ok", "click notice_ok", "wait 0.5");
+            Assert.Equal("Bank", play.Label("notice_root/notice_title"));
         }
     }
 

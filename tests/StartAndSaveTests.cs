@@ -58,6 +58,10 @@ public class StartAndSaveTests
                 new TEA().Encrypt(DateTime.Today.AddDays(-1).ToString(), PlayerPrefs.GetString("muneris_install_id"))));
             Assert.Null(play.Label("notice_root/notice_desc"));
             Assert.Equal("event_desc_GetOneStamp 2", play.Label("event_root/event_desc"));
+
+            // Started again the same day without a clean quit, as after a crash.
+            play.Start();
+            Assert.Null(play.Label("event_root/event_desc"));
         }
     }
 

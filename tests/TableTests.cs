@@ -74,6 +74,13 @@ public class TableTests
             Assert.Equal((coins - 1).ToString("D8"), play.Label("uiMain/label_coins"));
             Assert.Equal(onTable + 1, OnTable("Coin_1"));
             Assert.Equal("audio_dropCoin", LastSound());
+
+            // A coin that freezes after a delay is held on x once the delay has run.
+            CoinController dropped = null;
+            foreach (Transform child in GameObject.Find("COINS").transform) dropped = child.GetComponent<DropPoolProfile>().coinController;
+            dropped.freezeType = CoinController.FreezeType.AfterDelay;
+            play.Run("wait 2");
+            Assert.Equal(RigidbodyConstraints.FreezePositionX, dropped.rigidbody.constraints);
         }
     }
 
@@ -274,6 +281,7 @@ public class TableTests
             play.Run("fall collector Coin_2");
             Assert.Equal("LV02", play.Label("uiMain/label_level"));
             Assert.Equal(2, PlayerData.playerLevel);
+            Assert.Equal(1f / 50f, GameObject.Find("slider_levelProgress").GetComponent<UISlider>().sliderValue);
             Assert.Equal(1, OnTable("Egg"));
             play.Run("wait 0.5");
             Assert.Equal("level up!", play.Label("NotificationBanner/banner_type"));
@@ -478,6 +486,16 @@ public class TableTests
             Assert.Null(GameObject.Find("fx_spawn_other(Clone)"));
             play.Run("wait 1");
             Assert.Null(GameObject.Find("fx_levelup(Clone)"));
+
+            // A pooled effect is only deactivated, again after each reuse.
+            play.Run("wait 1", "tap Dropper");
+            GameObject pooled = GameObject.Find("fx_spawn_coin(Clone)");
+            pooled.GetComponent<CFX_AutoDestructShuriken>().OnlyDeactivate = true;
+            play.Run("wait 1");
+            Assert.False(pooled.activeSelf);
+            pooled.SetActive(true);
+            play.Run("wait 1");
+            Assert.False(pooled.activeSelf);
 
             Assert.Equal("30.00 FPS", play.Label("FPS/label_fps"));
             Assert.NotEqual(camera, GameObject.Find("camT_title").transform.position);
