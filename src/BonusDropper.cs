@@ -213,7 +213,7 @@ public class BonusDropper : MonoBehaviour
 			
 			// Set after parenting, so the offset is applied whatever parent was assigned.
 			poolObj.gameObject.transform.position = this.gameObject.transform.position + randomOffset;
-			poolObj.acticeDropType(true);
+			poolObj.activeDropType(true);
 
 			if (coinType == CoinController.CoinType.Coin_Giant)
 			{

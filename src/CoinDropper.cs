@@ -17,7 +17,7 @@ public class CoinDropper : MonoBehaviour
     public float                            xOffset                 = 0.2f;
     public GameController                   gameController;
 
-    private float                           _nextTouchDetctTime;
+    private float                           _nextTouchDetectTime;
     public GameObject                       prefab_spawnEffect_Coin;
     public AudioClip                        audio_dropCoin;
     public AudioClip                        audio_noCoin;
@@ -67,7 +67,7 @@ public class CoinDropper : MonoBehaviour
         if (PromotionViewController.IsPromotionPopUp()) return;
 
         // Releasing every touch clears the interval, so a fresh tap drops at once.
-        if (UnityEngine.Input.touchCount == 0) _nextTouchDetctTime = 0.0f;
+        if (UnityEngine.Input.touchCount == 0) _nextTouchDetectTime = 0.0f;
         Vector3 touchPos = new Vector3(0, 0, 0);
         if (touchDetected(ref touchPos))
         {
@@ -75,10 +75,10 @@ public class CoinDropper : MonoBehaviour
             // while nothing is touched.
             if (_availableCoinsToDrop == 0) handleCoinRegen();
 
-            if (UnityEngine.Time.time > _nextTouchDetctTime)
+            if (UnityEngine.Time.time > _nextTouchDetectTime)
             {
                 // Interval is multiplied by timeScale because Time.time is scaled game time.
-                _nextTouchDetctTime = UnityEngine.Time.time + touchDetectInterval * UnityEngine.Time.timeScale;
+                _nextTouchDetectTime = UnityEngine.Time.time + touchDetectInterval * UnityEngine.Time.timeScale;
                 if (_coinDropTimeOut <= 0.0f)
                 {
                     if (_availableCoinsToDrop > 0)
@@ -124,7 +124,7 @@ public class CoinDropper : MonoBehaviour
                             }
 
                             dropPoolProf.gameObject.transform.position = touchPos;
-                            dropPoolProf.acticeDropType (true);
+                            dropPoolProf.activeDropType (true);
 
                             // Copy-free null check: nothing is raised when the event has no
                             // listeners.

@@ -36,7 +36,7 @@ public class DropPoolProfile : MonoBehaviour
 		}
 	}
 
-	public void acticeDropType(bool b){
+	public void activeDropType(bool b){
 			rigidBody.useGravity = b;
 			rigidBody.isKinematic = !b;
 	}

@@ -359,7 +359,7 @@ public class GameController : MonoBehaviour {
             saveAll();
             // Saving comes first, so the notification and offline regen on resume work from the
             // coin count at the moment of leaving.
-            createOfflineNotfication();
+            createOfflineNotification();
             LogLeaveCoinEvent();
             FlurryController.FinishLogEventAndSendOut();
         }else{
@@ -374,7 +374,7 @@ public class GameController : MonoBehaviour {
             NotificationController.StopAllStatusBarNotifications();
         }
     }
-    private void createOfflineNotfication(){
+    private void createOfflineNotification(){
         if( NotificationController.IsNotificationOnline() ){
             // The reminder is scheduled for when offline regen would reach the cap. With 6 of 10
             // coins and 660 s per coin it fires in 2640 s. It does not apply the halved interval
@@ -736,7 +736,7 @@ public class GameController : MonoBehaviour {
 
     void OnApplicationQuit(){
         saveAll();
-        createOfflineNotfication();
+        createOfflineNotification();
         FlurryController.FinishLogEventAndSendOut();
         Debug.Log("Appilcation Quit");
     }
@@ -1544,7 +1544,7 @@ public class GameController : MonoBehaviour {
         }
     }
     public void toggleSFX(){
-        SFXController.ToggeleSFX();
+        SFXController.ToggleSFX();
         updateSFXBtn();
     }
 

@@ -325,7 +325,7 @@ public class PoolManager : MonoBehaviour
     public void putBackCoinToPool(DropPoolProfile ddp)
     {
         // Deactivated first, so it leaves play before it is moved.
-        ddp.acticeDropType(false);
+        ddp.activeDropType(false);
         // Setting parent keeps the world position, so the next line is needed to place it at the
         // origin of t_objPlace.
         ddp.gameObject.transform.parent = t_objPlace;

@@ -9,7 +9,7 @@ public class PurchaseController : MonoBehaviour, IMunerisCallback, IProductMessa
     static PurchaseController _Instance;
 #region Event
     public static event System.Action OnPurchaseLoading;
-    public static event System.Action<String> OnPurcahseCompleted;
+    public static event System.Action<String> OnPurchaseCompleted;
 #endregion
 
     void Awake() {
@@ -19,13 +19,13 @@ public class PurchaseController : MonoBehaviour, IMunerisCallback, IProductMessa
     }
 
     void onPurchaseSucceeded(string result) {
-        intrepretIAPResult(true, result, string.Empty);
+        interpretIAPResult(true, result, string.Empty);
     }
     void onPurchaseFailed(string result) {
-        intrepretIAPResult(false, result, "failed");
+        interpretIAPResult(false, result, "failed");
     }
     void onPurchaseCancelled(string result) {
-        intrepretIAPResult(false, result, "cancelled");
+        interpretIAPResult(false, result, "cancelled");
     }
 
     public static void PurchaseInAppProduct(string productIndex) {
@@ -37,7 +37,7 @@ public class PurchaseController : MonoBehaviour, IMunerisCallback, IProductMessa
         FlurryController.LogEvent(GetPurchaseFlurryEventSuffix(productIndex) +"\" selected");
     }
 
-    void intrepretIAPResult(bool succeed, string itemName, string additionalInfo) {
+    void interpretIAPResult(bool succeed, string itemName, string additionalInfo) {
         if(succeed) {
             Debug.Log("!IAP bought: "+itemName);
             FlurryController.LogEvent(PurchaseController.GetPurchaseFlurryEventSuffix(itemName) +"\" purchased");

@@ -30,7 +30,7 @@ public class SFXController : MonoBehaviour {
         PlayerPrefs.SetInt("EnableSFX", b ? 1 : 0);
     }
 
-    public static void ToggeleSFX() {
+    public static void ToggleSFX() {
         EnableSFX(!IsSFXEnable());
     }
 }

@@ -75,11 +75,11 @@ public class ShopButtonController : MonoBehaviour {
 	}
 	
 	void addListeners(){
-		PurchaseController.OnPurcahseCompleted += onPurchaseCompleted;
+		PurchaseController.OnPurchaseCompleted += onPurchaseCompleted;
 	}
 	
 	void removeListeners(){
-		PurchaseController.OnPurcahseCompleted -= onPurchaseCompleted;
+		PurchaseController.OnPurchaseCompleted -= onPurchaseCompleted;
 		GameController.GameStateChanged -= gameStateChange;
 	}
 	

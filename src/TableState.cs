@@ -178,7 +178,7 @@ public class TableState : MonoBehaviour
 
 				// Gravity is switched on only after the pose is set, so the object does not fall
 				// from a stale position first.
-				dropPoolProfile.acticeDropType(true);
+				dropPoolProfile.activeDropType(true);
 			}
 		}
 	}

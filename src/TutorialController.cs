@@ -130,10 +130,10 @@ public class TutorialController : MonoBehaviour {
 		}
 		
 		if (!info.autoClose) {
-			enableClickBroad(true);
+			enableClickBoard(true);
 		}
 
-		updateClickBroadInfo(currentTutorialName);
+		updateClickBoardInfo(currentTutorialName);
 	}
 
 	public void closeTutorial (string tutorialName) {
@@ -142,11 +142,11 @@ public class TutorialController : MonoBehaviour {
 		TutorialMaps[currentTutorialName].tutorialInfo[_currentStep].ts_root.Play(false);
 	}
 	
-	private void enableClickBroad (bool b) {
+	private void enableClickBoard (bool b) {
 		tutorialBtn.gameObject.SetActive(b);
 	}
 
-	private void updateClickBroadInfo (string tutorialName) {
+	private void updateClickBoardInfo (string tutorialName) {
 		tutorialBtn.tutorialName = tutorialName;
 	}
 
@@ -166,7 +166,7 @@ public class TutorialController : MonoBehaviour {
 		if (_isShowingTutorial) {
 			TutorialMaps[currentTutorialName].tutorialInfo[_currentStep].root.SetActive(false);
 
-			enableClickBroad(false);
+			enableClickBoard(false);
 
 			// On the last step the tutorial is marked done and removed from the front of the queue
 			// before the next one starts.
