@@ -172,7 +172,7 @@ public class CharController : MonoBehaviour
         playAnimation(anims[index].name, force);
     }
 
-    public void playAnimation(string clip, bool force)
+    public void playAnimation(string clipName, bool force)
     {
         // Without force, any happy or sad clip still playing blocks the new one.
         if (!force)
@@ -194,7 +194,7 @@ public class CharController : MonoBehaviour
         }
         // Even when forced, a clip whose name contains "happy" (case-sensitive) never restarts a
         // happy clip in progress.
-        if (clip.Contains("happy"))
+        if (clipName.Contains("happy"))
         {
             foreach (AnimationClip cClip in clipsHappy)
             {
@@ -204,7 +204,7 @@ public class CharController : MonoBehaviour
                 }
             }
         }
-        animationController.CrossFade(clip);
+        animationController.CrossFade(clipName);
     }
     string getRandomAnimation(List<AnimationClip> anims)
     {

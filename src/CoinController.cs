@@ -40,7 +40,7 @@ public class CoinController : MonoBehaviour
     public AudioClip                  audio_collideCoins;
     private bool _collideSoundPlayed_PUSHER;
     private bool _collideSoundPlayed_OTHER;
-    private bool _giantBomb = true;
+    private bool _bombDisarmed = true;
     public bool autoTilt;
     public int plushIndex;
 
@@ -100,14 +100,14 @@ public class CoinController : MonoBehaviour
             {
                 // Snaps to whichever flat face is nearer: x from 90 to 270 heads for 180, anything
                 // else heads for 0.
-                float forceX = (transform.rotation.eulerAngles.x >= 90.0f && transform.rotation.eulerAngles.x <= 270.0f) ? 180 : 0;
+                float targetX = (transform.rotation.eulerAngles.x >= 90.0f && transform.rotation.eulerAngles.x <= 270.0f) ? 180 : 0;
                 // Lerp by deltaTime eases the tilt a little each frame rather than snapping it.
-                transform.rotation = UnityEngine.Quaternion.Lerp(transform.rotation, UnityEngine.Quaternion.Euler(new Vector3(forceX, transform.rotation.eulerAngles.y, transform.rotation.eulerAngles.z)), UnityEngine.Time.deltaTime);
+                transform.rotation = UnityEngine.Quaternion.Lerp(transform.rotation, UnityEngine.Quaternion.Euler(new Vector3(targetX, transform.rotation.eulerAngles.y, transform.rotation.eulerAngles.z)), UnityEngine.Time.deltaTime);
             }
             if (!floatNear(transform.rotation.eulerAngles.z, 0, 2) && !floatNear(transform.rotation.eulerAngles.z, 180, 2))
             {
-                float forceZ = (transform.rotation.eulerAngles.z >= 90.0f && transform.rotation.eulerAngles.z <= 270.0f) ? 180 : 0;
-                transform.rotation = UnityEngine.Quaternion.Lerp(transform.rotation, UnityEngine.Quaternion.Euler(new Vector3(transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y, forceZ)), UnityEngine.Time.deltaTime);
+                float targetZ = (transform.rotation.eulerAngles.z >= 90.0f && transform.rotation.eulerAngles.z <= 270.0f) ? 180 : 0;
+                transform.rotation = UnityEngine.Quaternion.Lerp(transform.rotation, UnityEngine.Quaternion.Euler(new Vector3(transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y, targetZ)), UnityEngine.Time.deltaTime);
             }
 
         }
@@ -118,30 +118,30 @@ public class CoinController : MonoBehaviour
     /// </summary>
     public void prepareBomb()
     {
-        _giantBomb = false;
+        _bombDisarmed = false;
     }
 
     private void OnCollisionEnter(Collision c)
     {
-        if (coinType == CoinController.CoinType.Coin_Giant && !_giantBomb)
+        if (coinType == CoinController.CoinType.Coin_Giant && !_bombDisarmed)
         {
             // The blast waits until the coin has fallen to local y -8 or below, so collisions
             // higher up leave it armed.
             if (transform.localPosition.y <= -8.0f)
             {
                 // Disarmed before the blast so later collisions don't repeat it.
-                _giantBomb = true;
+                _bombDisarmed = true;
 
                 var coins = GameObject.Find("COINS");
                 // Walks two levels under COINS, so only grandchildren are pushed; coins placed
                 // straight under COINS are skipped.
-                foreach (Transform c_process in coins.transform)
+                foreach (Transform child in coins.transform)
                 {
-                    foreach (Transform c_process2 in c_process.transform)
+                    foreach (Transform grandchild in child.transform)
                     {
-                        if (c_process2.rigidbody != null)
+                        if (grandchild.rigidbody != null)
                         {
-                            var cC = (CoinController)c_process2.GetComponent(typeof(CoinController));
+                            var cC = (CoinController)grandchild.GetComponent(typeof(CoinController));
 
                             if (cC != null)
                             {
@@ -154,7 +154,7 @@ public class CoinController : MonoBehaviour
                                     
                                     // Force 250 from this coin's centre, reaching 25 units, with
                                     // an upward modifier of 25.
-                                    c_process2.rigidbody.AddExplosionForce(250.0f,
+                                    grandchild.rigidbody.AddExplosionForce(250.0f,
                                                                          rigidbody.transform.position,
                                                                          25.0f,
                                                                          25.0f);

@@ -186,10 +186,10 @@ public class CoinDropper : MonoBehaviour
 
         if (Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.WindowsPlayer)
         {
-            float moveHorizontal = UnityEngine.Input.mousePosition.x;
-            float moveVertical = UnityEngine.Input.mousePosition.y;
+            float mouseX = UnityEngine.Input.mousePosition.x;
+            float mouseY = UnityEngine.Input.mousePosition.y;
 
-            touchRay = UnityEngine.Camera.main.ScreenPointToRay(new Vector3(moveHorizontal, moveVertical, 0));
+            touchRay = UnityEngine.Camera.main.ScreenPointToRay(new Vector3(mouseX, mouseY, 0));
         }
         else if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
         {                 

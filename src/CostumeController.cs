@@ -116,7 +116,7 @@ public class CostumeController : MonoBehaviour
     /// </summary>
     private void updateRequirement()
     {
-        int updateRate = 0;
+        int changedCount = 0;
 
         for (int i = 0; i < costumeInfo.Count; i++)
         {
@@ -124,16 +124,16 @@ public class CostumeController : MonoBehaviour
             if (costumeInfo[i].stampCardsRequired != orgCostumeInfo[i].stampCardsRequired)
             {
                 costumeInfo[i].stampCardsRequired = orgCostumeInfo[i].stampCardsRequired;
-                updateRate++;
+                changedCount++;
             }
            
            
 
         }
 
-        if (updateRate < 1) return;
+        if (changedCount < 1) return;
 
-        Debug.Log("have update " + updateRate);
+        Debug.Log("have update " + changedCount);
 
         PlayerData.saveCostumeData(this);   
     }

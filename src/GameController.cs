@@ -397,8 +397,8 @@ public class GameController : MonoBehaviour {
             Debug.Log("Notification is turned off");
         }
     }
-    private void alertButtonClickedEvent( string s ){
-        if ( s == AppConfigController.GetCurrentAppConfig().quitAppConfirmText)
+    private void alertButtonClickedEvent( string buttonText ){
+        if ( buttonText == AppConfigController.GetCurrentAppConfig().quitAppConfirmText)
         {
             switch(_SharedInstance.gameState){
                 case GameController.GameState.MainScreen:
@@ -408,7 +408,7 @@ public class GameController : MonoBehaviour {
                     break;
             }
         }
-        else if ( s == AppConfigController.GetCurrentAppConfig().quitAppCancelText)
+        else if ( buttonText == AppConfigController.GetCurrentAppConfig().quitAppCancelText)
         {
            // Dont quit
         }
@@ -668,12 +668,12 @@ public class GameController : MonoBehaviour {
         TutorialController.ShowTutorial("Missions");
     }
 
-    private void solidizeCoinCollectors(bool b) {
+    private void solidizeCoinCollectors(bool solid) {
         foreach (Collider c in coinCollectors) {
             // True makes the collectors solid colliders instead of triggers. They are solid on the
             // jackpot wheel and become triggers again on the main screen and when a side character
             // starts.
-            c.isTrigger = !b;
+            c.isTrigger = !solid;
         }
     }
 
@@ -728,8 +728,8 @@ public class GameController : MonoBehaviour {
         }
     }
 
-    private void onClickedQuitGame(bool b){
-        if(b){
+    private void onClickedQuitGame(bool confirmed){
+        if(confirmed){
             StartCoroutine(quitGame());
         }
     }
@@ -1625,8 +1625,8 @@ public class GameController : MonoBehaviour {
     /// <summary>
     /// Every slot jackpot value shows the same popup type; only the icon changes with the value.
     /// </summary>
-    private void onGetSlotMachineReward( SlotWheel.SlotValue swsv ){
-        switch( swsv ){
+    private void onGetSlotMachineReward( SlotWheel.SlotValue slotValue ){
+        switch( slotValue ){
         case SlotWheel.SlotValue.JackPot1:
             EventPopUpController.ShowEventPopUp( 
                 new EventPopUpClass( EventPopUpType.GetJellyBean, "ui_jackpot_slot_icon_1" ) );

@@ -1098,21 +1098,21 @@ public static class PlayerData {
         // puzzleAtlas null.
         for (int i = 0; i < rows.Length; i += 2)
         {
-            PuzzleData data2 = new PuzzleData();
-            data2.puzzleAtlas = puzzleController.puzzleAtlases.Find(delegate(UIAtlas current) { return current.name == rows[i]; });
+            PuzzleData puzzle = new PuzzleData();
+            puzzle.puzzleAtlas = puzzleController.puzzleAtlases.Find(delegate(UIAtlas current) { return current.name == rows[i]; });
             // Flag order must match savePuzzleData exactly: BL, BM, BR, ML, MM, MR, TL, TM, TR,
             // one character each at positions 0 to 8.
-            data2.hasBL = rows[i + 1].Substring(0, 1) == "1";
-            data2.hasBM = rows[i + 1].Substring(1, 1) == "1";
-            data2.hasBR = rows[i + 1].Substring(2, 1) == "1";
-            data2.hasML = rows[i + 1].Substring(3, 1) == "1";
-            data2.hasMM = rows[i + 1].Substring(4, 1) == "1";
-            data2.hasMR = rows[i + 1].Substring(5, 1) == "1";
-            data2.hasTL = rows[i + 1].Substring(6, 1) == "1";
-            data2.hasTM = rows[i + 1].Substring(7, 1) == "1";
-            data2.hasTR = rows[i + 1].Substring(8, 1) == "1";
+            puzzle.hasBL = rows[i + 1].Substring(0, 1) == "1";
+            puzzle.hasBM = rows[i + 1].Substring(1, 1) == "1";
+            puzzle.hasBR = rows[i + 1].Substring(2, 1) == "1";
+            puzzle.hasML = rows[i + 1].Substring(3, 1) == "1";
+            puzzle.hasMM = rows[i + 1].Substring(4, 1) == "1";
+            puzzle.hasMR = rows[i + 1].Substring(5, 1) == "1";
+            puzzle.hasTL = rows[i + 1].Substring(6, 1) == "1";
+            puzzle.hasTM = rows[i + 1].Substring(7, 1) == "1";
+            puzzle.hasTR = rows[i + 1].Substring(8, 1) == "1";
 
-            puzzleController.puzzles.Add(data2);
+            puzzleController.puzzles.Add(puzzle);
         }
     }
 

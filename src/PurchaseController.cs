@@ -34,13 +34,13 @@ public class PurchaseController : MonoBehaviour, IMunerisCallback, IProductMessa
         }
         VirtualStore.Purchase(productIndex);
 
-        FlurryController.LogEvent(GetPurchaseFlurryEventSuffix(productIndex) +"\" selected");
+        FlurryController.LogEvent(GetPurchaseFlurryEventPrefix(productIndex) +"\" selected");
     }
 
     void interpretIAPResult(bool succeed, string itemName, string additionalInfo) {
         if(succeed) {
             Debug.Log("!IAP bought: "+itemName);
-            FlurryController.LogEvent(PurchaseController.GetPurchaseFlurryEventSuffix(itemName) +"\" purchased");
+            FlurryController.LogEvent(PurchaseController.GetPurchaseFlurryEventPrefix(itemName) +"\" purchased");
             GameController.SharedInstance.stamps.shopItemBought();
 		
 			switch(itemName) {
@@ -130,16 +130,16 @@ public class PurchaseController : MonoBehaviour, IMunerisCallback, IProductMessa
             Localization loc = Localization.instance;
             NoticePopUpController.ShowNoticePopUp (new NoticePopUpInfo (Localization.instance.Get("Oh No..."),Localization.instance.Get("Purchase Failed.")));
 			if(additionalInfo == "cancelled") {
-                FlurryController.LogEvent(PurchaseController.GetPurchaseFlurryEventSuffix(itemName) +"\" cancelled");
+                FlurryController.LogEvent(PurchaseController.GetPurchaseFlurryEventPrefix(itemName) +"\" cancelled");
 			}
 			else {
-                FlurryController.LogEvent(PurchaseController.GetPurchaseFlurryEventSuffix(itemName) +"\" failed");
+                FlurryController.LogEvent(PurchaseController.GetPurchaseFlurryEventPrefix(itemName) +"\" failed");
 			}                
         }
     }	
 
 	/***********Flurry************************/
-	public static string GetPurchaseFlurryEventSuffix(string productIndex) {//getting Prefix.
+	public static string GetPurchaseFlurryEventPrefix(string productIndex) {//getting Prefix.
 		string prefix = string.Empty;
 		if(Application.platform == RuntimePlatform.Android) {
 			if(AppConfigController.GetCurrentAppConfig().platform == Platform.Amazon) {

@@ -49,13 +49,13 @@ public class QuitGameDialogController : MonoBehaviour {
         _isInQuitDialog = false;
     }
 
-    void alertButtonClickedEvent(string s) {
+    void alertButtonClickedEvent(string buttonText) {
         // Only answers to the quit dialog count; other alerts are not ours.
         if (!_isInQuitDialog)
             return;
         closeQuitDialog();
         if (OnClickedQuitApp != null) {
-            OnClickedQuitApp(s == AppConfigController.GetCurrentAppConfig().quitAppConfirmText);
+            OnClickedQuitApp(buttonText == AppConfigController.GetCurrentAppConfig().quitAppConfirmText);
         }
     }
     void alertCancelledEvent() {

@@ -235,7 +235,7 @@ public class TutorialController : MonoBehaviour {
 	void Update () {
 	}
 	
-	public static bool IsFinishTutorStep (string s) {
-		return PlayerPrefs.GetInt(TutorialMaps[s].saveName, 0) == 0 ? false : true;
+	public static bool IsFinishTutorStep (string tutorialName) {
+		return PlayerPrefs.GetInt(TutorialMaps[tutorialName].saveName, 0) == 0 ? false : true;
 	}
 }

@@ -32,8 +32,8 @@ public class TutorialListener : MonoBehaviour {
 	/// <summary>
 	/// Called only when the whole queue has been emptied, with the name of the last tutorial shown.
 	/// </summary>
-	private void onFinishTutorial (string s) {
-		switch (s) {
+	private void onFinishTutorial (string tutorialName) {
+		switch (tutorialName) {
 		case "TapToDropCoin":
 			if (OnFinishTutorialToNextStep != null) {
 				OnFinishTutorialToNextStep();

@@ -22,22 +22,22 @@ private string countDown = string.Empty;
     {
 		// The target date is built with DateTime's local-time kind and rebuilt from its own tick
 		// count, which gives the same value.
-		DateTime dt2 = new DateTime(2013,1,1);
-		long longtemp = (long) dt2.Ticks;
-		dt2 = new DateTime(longtemp);
+		DateTime launchDate = new DateTime(2013,1,1);
+		long longtemp = (long) launchDate.Ticks;
+		launchDate = new DateTime(longtemp);
 		
-		DateTime dt1 = DateTime.Now;
+		DateTime now = DateTime.Now;
 		
 		// Positive before the target date and negative afterwards. After the date every field
 		// shows a negative number, because the integer division truncates before Floor.
-		long timeGone = dt2.Ticks - dt1.Ticks;
+		long ticksLeft = launchDate.Ticks - now.Ticks;
 	     
 		// Each step takes whole units and keeps the remainder, e.g. 1 day 2 h 3 min 4 s splits
 		// into 1, 2, 3, 4.
-		long numOfDays   = (long)Math.Floor((double)(timeGone / TicksPerDay));   timeGone -= numOfDays   * TicksPerDay;
-		long numOfHours  = (long)Math.Floor((double)(timeGone / TicksPerHour));  timeGone -= numOfHours  * TicksPerHour;
-		long numOfMins   = (long)Math.Floor((double)(timeGone / TicksPerMinute)); timeGone -= numOfMins   * TicksPerMinute;
-		long numOfSecs   = (long)Math.Floor((double)(timeGone / TicksPerSecond)); timeGone -= numOfSecs   * TicksPerSecond;
+		long numOfDays   = (long)Math.Floor((double)(ticksLeft / TicksPerDay));   ticksLeft -= numOfDays   * TicksPerDay;
+		long numOfHours  = (long)Math.Floor((double)(ticksLeft / TicksPerHour));  ticksLeft -= numOfHours  * TicksPerHour;
+		long numOfMins   = (long)Math.Floor((double)(ticksLeft / TicksPerMinute)); ticksLeft -= numOfMins   * TicksPerMinute;
+		long numOfSecs   = (long)Math.Floor((double)(ticksLeft / TicksPerSecond)); ticksLeft -= numOfSecs   * TicksPerSecond;
 		
         countDown = string.Format("{0} Days, {1} Hours, {2} Minutes, {3} Seconds " + "til launch.", numOfDays, numOfHours, numOfMins, numOfSecs);
         
