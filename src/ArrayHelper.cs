@@ -25,7 +25,7 @@ public static class ArrayHelper {
 
      // Creates an array of the input's runtime type with newSize elements. Elements beyond the old
      // length get default values, and extra old elements are dropped when shrinking.
-     System.Array newArray = (System.Array)Activator.CreateInstance(((object)inputArray).GetType(), new object[] { newSize });
+     System.Array newArray = (System.Array)Activator.CreateInstance(inputArray.GetType(), new object[] { newSize });
      System.Array.Copy(inputArray, newArray, Math.Min(oldSize, newSize));
      
      return (newArray);

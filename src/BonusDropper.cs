@@ -127,7 +127,6 @@ public class BonusDropper : MonoBehaviour
     {
         FlurryController.LogEvent("Coin Dozer - Bonus Spawed", "type", coinType.ToString());
 		DropPoolProfile poolObj = null;
-		int points = 0;
 
         switch (coinType)
         {

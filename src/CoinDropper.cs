@@ -48,17 +48,17 @@ public class CoinDropper : MonoBehaviour
             {
                 // Scaled by 1 / timeScale so the fade runs at the same real speed whatever the
                 // game speed.
-                coinLights[i].color = Color.Lerp(coinLights[i].color, Color.white, (UnityEngine.Time.deltaTime * 1.0f / UnityEngine.Time.timeScale) * 10.0f);
+                coinLights[i].color = Color.Lerp(coinLights[i].color, Color.white, (UnityEngine.Time.deltaTime / UnityEngine.Time.timeScale) * 10.0f);
             }
             else
             {
-                coinLights[i].color = Color.Lerp(coinLights[i].color, Color.black, (UnityEngine.Time.deltaTime * 1.0f / UnityEngine.Time.timeScale) * 10.0f);
+                coinLights[i].color = Color.Lerp(coinLights[i].color, Color.black, (UnityEngine.Time.deltaTime / UnityEngine.Time.timeScale) * 10.0f);
             }
         }
 
         // The cooldown counts down even while the game is paused by state or popups below, so it
         // can expire behind a dialog.
-        if (_coinDropTimeOut > 0.0f) _coinDropTimeOut -= (UnityEngine.Time.deltaTime * 1.0f / UnityEngine.Time.timeScale);
+        if (_coinDropTimeOut > 0.0f) _coinDropTimeOut -= (UnityEngine.Time.deltaTime / UnityEngine.Time.timeScale);
 
         if (gameController.gameState != GameController.GameState.MainScreen) return;
         if (QuitGameDialogController.IsInQuitDialog()) return;
@@ -158,7 +158,7 @@ public class CoinDropper : MonoBehaviour
     {
         if (_coinDropRegen > 0.0f && _availableCoinsToDrop < maxCoinsToDrop)
         {
-            _coinDropRegen -= (UnityEngine.Time.deltaTime * 1.0f / UnityEngine.Time.timeScale) * regenCoinspeed;
+            _coinDropRegen -= (UnityEngine.Time.deltaTime / UnityEngine.Time.timeScale) * regenCoinspeed;
         }
 
         if (_coinDropRegen <= 0.0f && _availableCoinsToDrop < maxCoinsToDrop)

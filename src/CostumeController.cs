@@ -168,7 +168,7 @@ public class CostumeController : MonoBehaviour
         if (cM == CostumeMode.UNLOCKED)
         {
             // Filters by unlock state only, whatever the costume's mode.
-            return costumeInfo.FindAll(delegate(CostumeInfo cI) { bool unlocked = true; return cI.unlocked == unlocked; });
+            return costumeInfo.FindAll(delegate(CostumeInfo cI) { return cI.unlocked; });
         }
         else
         {

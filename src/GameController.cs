@@ -1500,7 +1500,7 @@ public class GameController : MonoBehaviour {
             FlurryController.LogEvent("Game - Level Up","level",_LEVEL.ToString());
         }
 
-        slider_levelProgress.sliderValue = (float)_XP/(float)(_LEVEL*xpMultiplier);
+        slider_levelProgress.sliderValue = (float)_XP/(_LEVEL*xpMultiplier);
     }
 
     private void refreshUI () {
@@ -1584,8 +1584,7 @@ public class GameController : MonoBehaviour {
     private void updateSFXBtn(){
         Localization localization = Localization.instance;
 
-        int status = SFXController.IsSFXEnable()?1:0;
-        if (status == 1) {
+        if (SFXController.IsSFXEnable()) {
             uiL_SFXState.text = localization.Get ("ON");
             uiss_SFX1.spriteName = btnOnColor;
             uiss_SFX2.spriteName = btnOnColor;

@@ -127,7 +127,6 @@ public class PurchaseController : MonoBehaviour, IMunerisCallback, IProductMessa
 			}
         }
         else {				
-            Localization loc = Localization.instance;
             NoticePopUpController.ShowNoticePopUp (new NoticePopUpInfo (Localization.instance.Get("Oh No..."),Localization.instance.Get("Purchase Failed.")));
 			if(additionalInfo == "cancelled") {
                 FlurryController.LogEvent(PurchaseController.GetPurchaseFlurryEventPrefix(itemName) +"\" cancelled");

@@ -438,8 +438,6 @@ public class ShopButtonController : MonoBehaviour {
 	void OnClick(){
 		if(NoticePopUpController.IsNoticePopUp()) return;
 
-		int _powerUpCount = 0;
-		
 		switch(buttonFunction){
 			case enShopButtonFunction.Upgrade_CoinRegen:
 				// Only the CoinRegen case parses the cost. upgradeCost returns plain digits for

@@ -6,9 +6,7 @@ public class TimeManager : MonoBehaviour {
 	{
 		// Whole seconds, rounded down and negative once targetTime has passed; e.g. 2.7 s left
 		// gives 2, and 0.3 s past gives -1.
-		float timer = (int)Mathf.Floor((float)(targetTime - DateTime.Now).TotalSeconds);
-
-		return timer;
+		return (int)Mathf.Floor((float)(targetTime - DateTime.Now).TotalSeconds);
 	}
 	
 	public static DateTime GetTargetDateTime (int secFromNow)

@@ -23,7 +23,7 @@ private string countDown = string.Empty;
 		// The target date is built with DateTime's local-time kind and rebuilt from its own tick
 		// count, which gives the same value.
 		DateTime launchDate = new DateTime(2013,1,1);
-		long longtemp = (long) launchDate.Ticks;
+		long longtemp = launchDate.Ticks;
 		launchDate = new DateTime(longtemp);
 		
 		DateTime now = DateTime.Now;
