@@ -120,8 +120,8 @@ public class BonusDropper : MonoBehaviour
     }
 
     /// <summary>
-    /// A type with no case leaves poolObj null, so nothing spawns, though the analytics event above
-    /// is still logged.
+    /// poolObj is null when the pool has nothing to hand out (the plush pools never grow), so
+    /// nothing spawns, though the analytics event at the top is still logged.
     /// </summary>
     public void Spawn(CoinController.CoinType coinType)
     {
@@ -216,8 +216,6 @@ public class BonusDropper : MonoBehaviour
 
 			if (coinType == CoinController.CoinType.Coin_Giant)
 			{
-				// Runs after the pool object is activated, because GetComponentInChildren skips
-				// inactive objects.
 				CoinController cc = (CoinController)poolObj.gameObject.GetComponentInChildren(typeof(CoinController));
                 cc.prepareBomb();
 			}

@@ -94,11 +94,11 @@ public class CoinController : MonoBehaviour
         if (autoTilt)
         {
 
-            // Only tilts outside 2 degrees of flat (0) or upside down (180) are corrected, so a
-            // coin resting face up or face down is left alone.
+            // Angles from 0 up to 2 and within 2 of 180 are left alone, so a coin resting face up or
+            // face down stays; eulerAngles run 0..360, so a tilt just under 360 is corrected.
             if (!floatNear(transform.rotation.eulerAngles.x, 0, 2) && !floatNear(transform.rotation.eulerAngles.x, 180, 2))
             {
-                // Snaps to whichever flat face is nearer: x from 90 to 270 heads for 180, anything
+                // Heads for whichever flat face is nearer: x from 90 to 270 heads for 180, anything
                 // else heads for 0.
                 float targetX = (transform.rotation.eulerAngles.x >= 90.0f && transform.rotation.eulerAngles.x <= 270.0f) ? 180 : 0;
                 // Lerp by deltaTime eases the tilt a little each frame rather than snapping it.
@@ -114,7 +114,8 @@ public class CoinController : MonoBehaviour
     }
 
     /// <summary>
-    /// Arms the giant coin; the blast below fires once, on the first collision after this call.
+    /// Arms the giant coin; the blast below fires once, on the first collision after this call at
+    /// local y -8 or below.
     /// </summary>
     public void prepareBomb()
     {

@@ -72,7 +72,7 @@ public class CoinDropper : MonoBehaviour
         if (touchDetected(ref touchPos))
         {
             // With no charges left, a held touch still refills them; otherwise refill only runs
-            // while nothing is touched.
+            // on frames when the dropper itself is not pressed.
             if (_availableCoinsToDrop == 0) handleCoinRegen();
 
             if (UnityEngine.Time.time > _nextTouchDetectTime)

@@ -36,7 +36,7 @@ public class FlagsController : MonoBehaviour {
 				newPos.y -= 2.5f;
 			}
 
-			// Eases a fifth of the remaining distance per second-scaled frame, so flags approach
+			// Eases by five times the frame time of the remaining distance each frame, so flags approach
 			// but never snap; at 60 fps each frame moves about 8% of the gap.
 			flagTransforms[i].position = Vector3.Lerp(flagTransforms[i].position, newPos, Time.deltaTime*5f);
 		}

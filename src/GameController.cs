@@ -357,8 +357,8 @@ public class GameController : MonoBehaviour {
     void OnApplicationPause( bool pause ){
         if( pause ){
             saveAll();
-            // Saving comes first, so the notification and offline regen on resume work from the
-            // coin count at the moment of leaving.
+            // Saving comes first, so offline regen on resume is measured from the last-played time
+            // stored at the moment of leaving.
             createOfflineNotification();
             LogLeaveCoinEvent();
             FlurryController.FinishLogEventAndSendOut();
@@ -534,8 +534,6 @@ public class GameController : MonoBehaviour {
                     }
                 }
 
-                // This is checked after the reset at 10, so a counter that has just wrapped to 0
-                // cannot trigger it twice.
                 if (_coinsDroppedTogether == 5) {
                     if (!_isJackpot) {
                         bonusDropper.Spawn (CoinController.CoinType.Coin_2);
@@ -1271,7 +1269,7 @@ public class GameController : MonoBehaviour {
         // 0.5; at or above the cap it stays at 1.
         coinRegenSlider.sliderValue = coinsAvailable<coinsMax? 1-(_coinsRegenTimeOut/(_boughtReduceGenCoinTime? coinRegenerationSeconds/2 : coinRegenerationSeconds)) : 1;
 
-        // decay _coinsTogether over time
+        // decay _coinsDroppedTogether over time
         if(_coinsDroppedTogetherTimeOut > 0){
             // Each collected coin resets this window to 1, so the streak survives only while coins
             // keep landing within about a second of each other (scaled by
@@ -1504,7 +1502,7 @@ public class GameController : MonoBehaviour {
     }
 
     private void refreshUI () {
-        // update level progress bar
+        // update level label
         label_level.text = "LV" + _LEVEL.ToString("D2");
 
         // update coin counter

@@ -21,8 +21,8 @@ public class HUDFPS : MonoBehaviour
 	void Update()
 	{
 		timeleft -= Time.deltaTime;
-		// Adds timeScale/deltaTime, so the reading scales with game speed, e.g. 30 at 60 fps with
-		// timeScale 0.5.
+		// timeScale/deltaTime undoes the scaling in deltaTime, so the reading is the real frame rate
+		// whatever the game speed, e.g. 60 at 60 fps with timeScale 0.5.
 		accum += Time.timeScale / Time.deltaTime;
 		++frames;
 		

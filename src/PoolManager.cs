@@ -332,8 +332,8 @@ public class PoolManager : MonoBehaviour
         ddp.gameObject.transform.localPosition = Vector3.zero;
         ddp.resetDropType();
 
-        // The switch reads dropType after resetDropType has run, so whatever type that call leaves
-        // decides which list receives the object.
+        // The object's own dropType decides which list receives it; resetDropType only resets its
+        // pose.
         switch (ddp.dropType)
         {
             case DropType.Arlene:

@@ -466,7 +466,7 @@ public class ShopButtonController : MonoBehaviour {
 			
 			case enShopButtonFunction.Powerup_Wall1:
 				// These product index strings are what the purchase layer receives and later
-				// passes back to onPurchaseCompleted. Any change has to match that side.
+				// passes back to interpretIAPResult. Any change has to match that side.
 				PurchaseController.PurchaseInAppProduct("6");
 				break;
 			
@@ -559,7 +559,7 @@ public class ShopButtonController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Maps regen time to level 1–9: 30s gives level 1, 22s gives 8, and 21s or less gives 9.
+	/// Maps regen time to level 1–9: 30s gives level 1, 23s gives 8, and 22s or less gives 9.
 	/// </summary>
 	int getCoinRegenLevel(){
 		float _coinRegenTime = gameController.coinRegenerationSeconds;

@@ -50,7 +50,7 @@ public class SlotMachine : MonoBehaviour
 	
 	/// <summary>
 	/// A spin is a forced loss when its roll exceeds this (or spareCardWinChance while spare time
-	/// runs), so higher values mean fewer wins.
+	/// runs), so higher values mean more wins.
 	/// </summary>
 	public float winChance = 0.5f;
 	public float spareCardWinChance = 0.3f;

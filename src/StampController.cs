@@ -42,8 +42,8 @@ public class StampController : MonoBehaviour
 		// Make sure there is only ONE StampController
 		if (FindObjectsOfType(typeof(StampController)).Length > 1)
 		{	
-			// Only one instance may run; a later copy removes itself so that GetInstance always
-			// returns the first.
+			// Only one instance may run; an instance that finds another copy removes itself, so
+			// GetInstance returns the one that remains.
 			DestroyImmediate(this);
 			return;
 		}

@@ -59,16 +59,16 @@ public class TableState : MonoBehaviour
 			return;
 		}
 
-		// Existing children are destroyed only after the saved XML has been parsed, so a missing
-		// key leaves the scene's starting coins in place.
+		// Existing children are destroyed only after the saved XML has been parsed, so a save that
+		// cannot be parsed throws before the scene's starting coins are removed.
 		_coinsData = (List<coinData>)Serializer.XMLToObject(PlayerPrefs.GetString("TABLE_STATE"), typeof(List<coinData>));
 
 		foreach (Transform child in CoinsContainer.transform) {
 			Object.Destroy(child.gameObject);
 		}
 
-		// A saved coinType with no case below leaves dropPoolProfile null, and that entry is
-		// silently skipped.
+		// getPoolObj gives null when a plush pool is empty (plush types never make a copy), and
+		// that entry is silently skipped.
 		foreach (coinData cd in _coinsData) {
 
 			DropPoolProfile dropPoolProfile = null;
@@ -163,8 +163,8 @@ public class TableState : MonoBehaviour
 			if (dropPoolProfile != null) {
 				CoinController coin = dropPoolProfile.coinController;
 
-				// Parenting comes before the world pose is applied, so the saved world position is
-				// not shifted by the container's transform.
+				// Parenting and the localPosition reset come before the world pose is applied, so
+				// neither overwrites the saved pose.
 				dropPoolProfile.gameObject.transform.parent = CoinsContainer.transform;
 				dropPoolProfile.gameObject.transform.localPosition = Vector3.zero;
 

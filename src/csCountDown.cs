@@ -20,8 +20,8 @@ private string countDown = string.Empty;
     // Update is called once per frame
     void Update()
     {
-		// The target date is built with DateTime's local-time kind and rebuilt from its own tick
-		// count, which gives the same value.
+		// The target date (of unspecified kind, compared with the local DateTime.Now) is rebuilt
+		// from its own tick count, which gives the same value.
 		DateTime launchDate = new DateTime(2013,1,1);
 		long longtemp = launchDate.Ticks;
 		launchDate = new DateTime(longtemp);
@@ -29,7 +29,7 @@ private string countDown = string.Empty;
 		DateTime now = DateTime.Now;
 		
 		// Positive before the target date and negative afterwards. After the date every field
-		// shows a negative number, because the integer division truncates before Floor.
+		// is zero or negative, because the integer division truncates before Floor.
 		long ticksLeft = launchDate.Ticks - now.Ticks;
 	     
 		// Each step takes whole units and keeps the remainder, e.g. 1 day 2 h 3 min 4 s splits
